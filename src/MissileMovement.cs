@@ -95,7 +95,7 @@ public class MissileMovement : MonoBehaviour
 		{
 			Enemy enemy = other.GetComponent<Enemy>();
 
-			if(enemy.type == Enemy.enemyType.minion)
+			if(enemy.type == Enemy.EnemyType.SMALL)
 			{
 				EnemyManager.Instance.MinionDeathSound(EnemyManager.eSoundState.__PLAY__);
 			}
@@ -150,7 +150,7 @@ public class MissileMovement : MonoBehaviour
 	{
 		// Minions are removed on every hit; any other type is only removed once alphaEnemyLife
 		// reaches zero.
-		if (e.type == Enemy.enemyType.minion)
+		if (e.type == Enemy.EnemyType.SMALL)
 			{
 
 			enemyLife --;

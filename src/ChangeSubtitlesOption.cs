@@ -8,7 +8,7 @@ public class ChangeSubtitlesOption : MonoBehaviour
 	void Start () 
 	{
 		// Subtitles default to on when no value has been saved.
-		subtitles = PlayerPrefs.GetInt("Subtitles_On", 1) == 1;
+		subtitles = PlayerPrefs.GetInt("BALADIN_OPTION_SUBTITLE", 1) == 1;
 
 		localize = transform.GetComponentInChildren<UILocalize>();
 		
@@ -18,7 +18,7 @@ public class ChangeSubtitlesOption : MonoBehaviour
 	public void ChangeSubtitles()
 	{
 		subtitles = !subtitles;
-		PlayerPrefs.SetInt("Subtitles_On", subtitles?1:0);
+		PlayerPrefs.SetInt("BALADIN_OPTION_SUBTITLE", subtitles?1:0);
 		ChangeLabel();
 	}
 

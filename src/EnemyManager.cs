@@ -197,6 +197,7 @@ public class EnemyManager : MonoBehaviour
 
     public void EnableMusic(float pVolume)
     {
+        if (music) music.SetVolume(pVolume);
     }
 
     public void MinionDeathSound(eSoundState pState)

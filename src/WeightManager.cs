@@ -77,7 +77,7 @@ public class WeightManager : MonoBehaviour {
 		_animatorDeathOverweight = Animator.StringToHash("overweight");
 		_animatorRespawn = Animator.StringToHash("respawn");
 		_animatorRespawnIsShort = Animator.StringToHash("shortCheckpoint");
-		enemyNumberAnimParam = Animator.StringToHash("shortCheckpoint");
+		enemyNumberAnimParam = Animator.StringToHash("enemyNumber");
 
 		shake = Camera.main.GetComponent<ScreenShake> ();
 	}
@@ -282,6 +282,8 @@ public class WeightManager : MonoBehaviour {
 		_animator.SetBool(_animatorRespawnIsShort, shortRespawn);
 		_animator.SetTrigger(_animatorRespawn);
 		EnemyManager.Instance.KillAll();
+		foreach (DeathDoor door in deathDoors)
+			door.Reset();
 
 		if(!surpoid)
 		{

@@ -804,7 +804,8 @@ namespace UnityEngine
 			}
 			if (_type.IsValueType || !(_type.IsSerializable || IsStandIn(_type)) || typeof(IEnumerable).IsAssignableFrom(_type))
 				return pValue;
-			object _clone = System.Activator.CreateInstance(_type, true);
+			object _clone = _type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? System.Activator.CreateInstance(_type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(_type);
 			CopyFields(pValue, _clone, pMap);
 			return _clone;
 		}

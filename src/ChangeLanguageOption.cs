@@ -9,8 +9,6 @@ public class ChangeLanguageOption : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		GetComponentInChildren<UILabel>().text = Localization.Get("Language");
-
 		if (PlayerPrefs.HasKey("BALADIN_OPTION_LANGUAGE"))
 		{
 			language = PlayerPrefs.GetString("BALADIN_OPTION_LANGUAGE");
@@ -18,6 +16,7 @@ public class ChangeLanguageOption : MonoBehaviour
 
 		// Applied at start so a saved language takes effect before any other label is read.
 		Localization.language = language;
+		GetComponentInChildren<UILabel>().text = Localization.Get("Language");
 	}
 
 	public void ChangeLanguage()

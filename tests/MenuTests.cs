@@ -207,7 +207,7 @@ public class MenuTests : IDisposable
 	{
 		PauseLevel();
 		Input.SetAxis("Pause", 1);
-		Play.Frames(3);
+		Play.Frames(2);
 		Assert.True(InGameMenu.inPause);
 		Input.SetAxis("Pause", 0.5f);
 		Play.Frames(1);

@@ -234,6 +234,7 @@ public class MenuTests : IDisposable
 		Axis("Menu");
 		Assert.True(menuPanel.activeSelf);
 		Axis("Menu");
+		Axis("Cancel");
 		Assert.False(menuPanel.activeSelf);
 		Axis("Menu");
 		menu.OpenOptions();

@@ -173,6 +173,8 @@ public class WeightManager : MonoBehaviour {
 	/// </summary>
 	public void ProtoDie(bool surpoid){
 		Camera.main.GetComponent<ScreenShake> ().SetShake(0.0f);
+		rumbling = false;
+		StopCoroutine ("Rumble");
 		if(godMode){
 			StartCoroutine (RespawnLikeAGod());
 		}

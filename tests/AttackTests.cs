@@ -111,4 +111,51 @@ public class AttackTests
 		Throw();
 		Assert.True(_weak == null && _linked == null && _chained == null);
 	}
+
+	[Fact]
+	public void AttackRightOpensTheVolumesStopsTheHeroAndThrowsTheMinionTheyTouch()
+	{
+		Level _l = Play.Level();
+		Play.Frames(5);
+		GameObject _minion = Spawn(_l, _l.minionPrefab, 2.2f), _volume = Get<GameObject>(_l.attack, "attackObject");
+		Input.SetAxis("AttackRight", 1);
+		Play.Frames(1);
+		Assert.True(_volume.activeSelf);
+		Assert.False(_l.character.canMove);
+		Play.Frames(3);
+		Assert.True(_minion == null);
+		Assert.NotNull(Object.FindObjectOfType<MissileMovement>());
+		Assert.Equal(0, _l.data.EnemiesNumber);
+		Play.Seconds(0.2f);
+		Assert.False(_volume.activeSelf);
+		Assert.True(_l.character.canMove);
+	}
+
+	[Fact]
+	public void AnAlphaMakesTheAttackFailAndANewOneNeedsAFreshPressAfterTheDelay()
+	{
+		Level _l = Play.Level();
+		Play.Frames(5);
+		GameObject _alpha = Spawn(_l, _l.alphaPrefab, 2.2f), _volume = Get<GameObject>(_l.attack, "attackObject");
+		Input.SetAxis("AttackRight", 1);
+		Play.Frames(3);
+		Assert.False(_volume.activeSelf);
+		Assert.True(_l.character.canMove);
+		Assert.True(_l.model.GetComponent<Animator>().GetBool("attackFailed"));
+		Assert.True(_l.shake.GetShake() > 0.1f);
+		Assert.True(_alpha != null);
+		Object.Destroy(_alpha);
+		Input.SetAxis("AttackRight", 0);
+		Play.Frames(1);
+		Input.SetAxis("AttackRight", 1);
+		Play.Frames(1);
+		Assert.False(_volume.activeSelf);
+		Play.Seconds(1);
+		Assert.False(_volume.activeSelf);
+		Input.SetAxis("AttackRight", 0);
+		Play.Frames(1);
+		Input.SetAxis("AttackRight", 1);
+		Play.Frames(1);
+		Assert.True(_volume.activeSelf);
+	}
 }

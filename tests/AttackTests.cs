@@ -158,4 +158,65 @@ public class AttackTests
 		Play.Frames(1);
 		Assert.True(_volume.activeSelf);
 	}
+
+	static void Keys(params KeyCode[] pKeys)
+	{
+		foreach (KeyCode _k in pKeys)
+			Play.Press(_k);
+	}
+
+	static readonly KeyCode[] konami = { KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow,
+		KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.B, KeyCode.A, KeyCode.Return };
+
+	/// The pixel the main camera shows a world point at.
+	static Vector3 ScreenPoint(Vector3 pWorld)
+	{
+		Camera _c = Camera.main;
+		Vector3 _p = Quaternion.Inverse(_c.transform.rotation) * (pWorld - _c.transform.position);
+		float _tan = Mathf.Tan(_c.fieldOfView * 0.5f * Mathf.Deg2Rad);
+		return new Vector3((_p.x / _p.z / (_tan * _c.aspect) + 1) * Screen.width / 2, (_p.y / _p.z / _tan + 1) * Screen.height / 2, 0);
+	}
+
+	[Fact]
+	public void TheKonamiCodeSwitchesToTheMouseWhichAimsThrowsAndHits()
+	{
+		Level _l = Play.Level();
+		Play.Frames(5);
+		Play.Press(KeyCode.PageUp);
+		GameObject _minion = Spawn(_l, _l.minionPrefab, 5);
+		_minion.transform.position = new Vector3(5, 4, 0);
+		Keys(konami);
+		Input.SetMouseButton(1, true);
+		for (int i = 0; i < 3; i++)
+		{
+			Input.mousePosition = ScreenPoint(_minion.transform.position);
+			Play.Frames(1);
+		}
+		Assert.True(Get<Transform>(_l.attack, "ArrowPivot").gameObject.activeSelf);
+		Input.SetMouseButton(1, false);
+		Play.Frames(20);
+		Assert.True(_minion == null);
+		Assert.Equal(0, _l.data.EnemiesNumber);
+		Input.SetMouseButton(0, true);
+		Play.Frames(1);
+		Assert.True(Get<GameObject>(_l.attack, "attackObject").activeSelf);
+	}
+
+	[Fact]
+	public void AWrongKeyRestartsTheCodeButCountsAsItsFirstKeyWhenItIsOne()
+	{
+		Level _l = Play.Level();
+		GameObject _volume = Get<GameObject>(_l.attack, "attackObject");
+		Play.Frames(5);
+		Keys(konami[0], konami[1], konami[2], konami[3], konami[4], konami[5], konami[6], konami[7], konami[8], KeyCode.Z, konami[9], konami[10]);
+		Input.SetMouseButton(0, true);
+		Play.Frames(1);
+		Assert.False(_volume.activeSelf);
+		Input.SetMouseButton(0, false);
+		Keys(konami[0], konami[1], konami[2], konami[3]);
+		Keys(konami);
+		Input.SetMouseButton(0, true);
+		Play.Frames(1);
+		Assert.True(_volume.activeSelf);
+	}
 }

@@ -8,7 +8,6 @@ public class EnemyLightningTarget : MonoBehaviour {
 
         // RemoveEnemy unregisters the enemy, calls Die and destroys it.
         EnemyManager.Instance.RemoveEnemy (enemy, true);
-        enemy.Die (blood);
 
     }
 

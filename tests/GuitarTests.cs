@@ -52,6 +52,7 @@ public class GuitarTests
 		Strum(_l, 0.6f, 0);
 		Strum(_l, 1, 0);
 		Strum(_l, 0.4f, 0);
+		Strum(_l, 0.8f, 0);
 		Assert.True(Vector3.up == Strum(_l, 0, 1).forward);
 		Strum(_l, 0, 0);
 		Strum(_l, 0, 1);
@@ -104,6 +105,7 @@ public class GuitarTests
 		Play.Seconds(0.4f);
 		Assert.True(_robot == null && _bolt == null);
 		Assert.Empty(_l.enemies.Enemies);
+		Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == "Blood(Clone)"));
 	}
 
 	[Fact]

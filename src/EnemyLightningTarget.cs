@@ -7,7 +7,7 @@ public class EnemyLightningTarget : MonoBehaviour {
 	public void Die( bool blood ) {
 
         // RemoveEnemy unregisters the enemy, calls Die and destroys it.
-        EnemyManager.Instance.RemoveEnemy (enemy, true);
+        EnemyManager.Instance.RemoveEnemy (enemy, blood);
 
     }
 

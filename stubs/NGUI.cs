@@ -44,7 +44,7 @@ public class UILocalize : MonoBehaviour
 }
 
 // The game's text table: Localization.csv next to the assemblies, a header "KEY,<language>,..."
-// then one line per key with one column per language. Loaded once, on first use.
+// then one line per key with one column per language, separated by commas. Loaded once, on first use.
 public static class Localization
 {
 	static List<string> __languages;
@@ -104,80 +104,22 @@ public static class Localization
 			Debug.LogError("Localization: no text table at " + _path + ".");
 			return;
 		}
-		List<List<string>> _rows = __ParseCsv(File.ReadAllText(_path, Encoding.UTF8));
-		if (_rows.Count == 0)
+		string[] _lines = File.ReadAllLines(_path, Encoding.UTF8);
+		if (_lines.Length == 0)
 			return;
-		for (int i = 1; i < _rows[0].Count; i++)
-			__languages.Add(_rows[0][i].Trim());
-		for (int r = 1; r < _rows.Count; r++)
+		string[] _header = _lines[0].Split(',');
+		for (int i = 1; i < _header.Length; i++)
+			__languages.Add(_header[i].Trim());
+		for (int r = 1; r < _lines.Length; r++)
 		{
-			List<string> _row = _rows[r];
-			if (_row.Count == 0 || _row[0].Trim().Length == 0)
+			string[] _row = _lines[r].Split(',');
+			if (_row[0].Trim().Length == 0)
 				continue;
 			string[] _texts = new string[__languages.Count];
 			for (int c = 0; c < _texts.Length; c++)
-				_texts[c] = c + 1 < _row.Count ? _row[c + 1] : null;
+				_texts[c] = c + 1 < _row.Length ? _row[c + 1] : null;
 			__table[_row[0].Trim()] = _texts;
 		}
-	}
-
-	// Comma-separated rows; a field in double quotes may hold commas, line breaks and "" for a quote.
-	static List<List<string>> __ParseCsv(string pText)
-	{
-		List<List<string>> _rows = new List<List<string>>();
-		List<string> _row = new List<string>();
-		StringBuilder _field = new StringBuilder();
-		bool _quoted = false, _any = false;
-		int i = pText.Length > 0 && pText[0] == '\uFEFF' ? 1 : 0;
-		for (; i < pText.Length; i++)
-		{
-			char _c = pText[i];
-			if (_quoted)
-			{
-				if (_c == '"' && i + 1 < pText.Length && pText[i + 1] == '"')
-				{
-					_field.Append('"');
-					i++;
-				}
-				else if (_c == '"')
-					_quoted = false;
-				else
-					_field.Append(_c);
-				continue;
-			}
-			if (_c == '"')
-			{
-				_quoted = true;
-				_any = true;
-			}
-			else if (_c == ',')
-			{
-				_row.Add(_field.ToString());
-				_field.Clear();
-				_any = true;
-			}
-			else if (_c == '\r' || _c == '\n')
-			{
-				if (_c == '\r' && i + 1 < pText.Length && pText[i + 1] == '\n')
-					i++;
-				if (_any || _field.Length > 0)
-				{
-					_row.Add(_field.ToString());
-					_rows.Add(_row);
-				}
-				_row = new List<string>();
-				_field.Clear();
-				_any = false;
-			}
-			else
-				_field.Append(_c);
-		}
-		if (_any || _field.Length > 0)
-		{
-			_row.Add(_field.ToString());
-			_rows.Add(_row);
-		}
-		return _rows;
 	}
 }
 

@@ -38,7 +38,7 @@ public class LustreFallen : MonoBehaviour {
 			}
 			else if (hits[i].collider.CompareTag("Enemy"))
 			{
-				hits[i].collider.GetComponent<Enemy>().Die(true);
+				EnemyManager.Instance.RemoveEnemy(hits[i].collider.GetComponent<Enemy>(), true);
 			}
 			else if (hits[i].collider.CompareTag("WeakFloor"))
 			{

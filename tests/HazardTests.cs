@@ -124,39 +124,51 @@ public class HazardTests
 		Assert.False(_w.collider.enabled);
 	}
 
-	[Fact]
-	public void AChandelierHangsFromTheCeilingFallsWhenItsWeakPointBreaksAndKillsWhatItLandsOn()
+	static WeakPoint Chandelier(GameObject pRoot, Vector3 pAt, float pWidth)
 	{
-		Level _l = Level(out GameObject _root);
-		global::Level.Box(_root, "Ceiling", new Vector3(0, 10.5f, 0), new Vector3(10, 1, 4), false).layer = global::Level.FloorLayer;
-		GameObject _c = global::Level.Child(_root, "Lustre", new Vector3(0, 6, 0));
-		GameObject _mesh = global::Level.Box(_c, "Mesh", Vector3.zero, new Vector3(2, 1, 2), false);
+		GameObject _c = global::Level.Child(pRoot, "Lustre", pAt);
+		GameObject _mesh = global::Level.Box(_c, "Mesh", Vector3.zero, new Vector3(pWidth, 1, 2), false);
 		_mesh.tag = "Lustre";
 		_mesh.AddComponent<Renderer>();
 		_mesh.AddComponent<Rigidbody>().isKinematic = true;
 		LustreFallen _fallen = _mesh.AddComponent<LustreFallen>();
-		global::Level.Set(_fallen, "msk", (LayerMask)(1 << global::Level.PlayerLayer | 1 << global::Level.FloorLayer));
+		global::Level.Set(_fallen, "msk", (LayerMask)(1 << global::Level.PlayerLayer | 1 << global::Level.FloorLayer | 1 << global::Level.EnemyLayer));
 		global::Level.Set(_fallen, "groundHit", global::Level.Sound(_mesh, "groundHit"));
 		global::Level.Set(_fallen, "fx", global::Level.Child(_mesh, "FX"));
 		Lustre _lustre = _c.AddComponent<Lustre>();
 		GameObject _rope = global::Level.Child(_c, "Rope");
 		_rope.AddComponent<Renderer>();
 		GameObject _weak = global::Level.Box(_c, "WeakPoint", Vector3.zero, Vector3.one, true);
-		_weak.AddComponent<WeakPoint>().destructible = true;
-		global::Level.Set(_weak.GetComponent<WeakPoint>(), "linkedInteractionElement", _lustre);
+		WeakPoint _point = _weak.AddComponent<WeakPoint>();
+		_point.destructible = true;
+		global::Level.Set(_point, "linkedInteractionElement", _lustre);
 		global::Level.Set(_lustre, "ropeRaycastMask", (LayerMask)(1 << global::Level.FloorLayer));
 		foreach (var _f in new[] { ("rope", (object)_rope), ("weakPoint", _weak), ("mesh", _mesh), ("warningMT", new Material()),
 			("cordeSound", global::Level.Sound(_c, "corde")), ("cordeBreakSound", global::Level.Sound(_c, "cordeBreak")) })
 			global::Level.Set(_lustre, _f.Item1, _f.Item2);
+		return _point;
+	}
+
+	[Fact]
+	public void AChandelierHangsFromTheCeilingFallsWhenItsWeakPointBreaksAndKillsWhatItLandsOn()
+	{
+		Level _l = Level(out GameObject _root);
+		global::Level.Box(_root, "Ceiling", new Vector3(0, 10.5f, 0), new Vector3(10, 1, 4), false).layer = global::Level.FloorLayer;
+		WeakPoint _a = Chandelier(_root, new Vector3(0, 6, 0), 2), _b = Chandelier(_root, new Vector3(-10, 2.1f, 0), 3);
 		_root.SetActive(true);
+		GameObject _enemy = (GameObject)Object.Instantiate(_l.minionPrefab, new Vector3(-10, 0.5f, 0), Quaternion.identity);
 		Play.Frames(2);
-		Assert.Equal(8.25f, _rope.transform.position.y, 3);
-		Assert.Equal(1.75f, _rope.transform.localScale.y, 3);
-		Assert.Equal(8.25f, _weak.transform.position.y, 3);
-		Assert.True(_mesh.rigidbody.isKinematic);
-		_weak.GetComponent<WeakPoint>().Damage();
+		Transform _rope = _a.transform.parent.GetChild(1);
+		Assert.Equal(8.25f, _rope.position.y, 3);
+		Assert.Equal(1.75f, _rope.localScale.y, 3);
+		Assert.Equal(8.25f, _a.transform.position.y, 3);
+		Transform _mesh = _a.transform.parent.GetChild(0);
+		Assert.True(_mesh.rigidbody.isKinematic && !_l.data.deathSound.isPlaying);
+		_a.Damage();
+		_b.Damage();
 		Play.Seconds(1.5f);
-		Assert.True(_lustre == null && _mesh != null);
+		Assert.True(_a == null && _mesh != null);
+		Assert.True(_enemy == null);
 		Assert.True(_l.data.deathSound.isPlaying);
 	}
 

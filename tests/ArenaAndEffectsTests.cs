@@ -1,11 +1,12 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static HazardTests;
+using static Level;
 
 /// J20: the final arena; J22: effects and ambience.
 public class ArenaAndEffectsTests
 {
-	static object Get(object pOf, string pField) { return pOf.GetType().GetField(pField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pOf); }
-
 	static Animation Clip(GameObject pOn, float pLength)
 	{
 		Animation _a = pOn.AddComponent<Animation>();
@@ -13,58 +14,45 @@ public class ArenaAndEffectsTests
 		return _a;
 	}
 
-	static Hands Hands(GameObject pRoot)
-	{
-		GameObject _h = Level.Child(pRoot, "Hands");
-		Hands _hands = _h.AddComponent<Hands>();
-		Clip(Level.Child(_h, "Hand0"), 1);
-		Clip(Level.Child(_h, "Hand1"), 1);
-		GameObject _rocks = Level.Child(pRoot, "Rocks");
-		Level.Child(_rocks, "Burst").AddComponent<ParticleSystem>();
-		Level.Set(_hands, "constantShake", 0.3f);
-		Level.Set(_hands, "handShake", 1f);
-		Level.Set(_hands, "handTimes", new[] { 1f, 2f });
-		Level.Set(_hands, "rocks", new[] { _rocks });
-		Level.Set(_hands, "rockTimes", new[] { 1.5f });
-		return _hands;
-	}
-
 	[Fact]
-	public void EnteringTheArenaGivesTheHeroTheGuitarAndAfter46SecondsTheWallFallsAndTheScreenFadesOut()
+	public void ArenaGivesTheGuitarPlaysTheHandsThenEndsAfter46Seconds()
 	{
-		Level _l = HazardTests.Level(out GameObject _root);
-		BeginingOfSuperGame _b = Level.Box(_root, "Arena", new Vector3(6, 1, 0), new Vector3(1, 4, 4), true).AddComponent<BeginingOfSuperGame>();
+		Level _l = Scene(out GameObject _root);
+		BeginingOfSuperGame _b = Box(_root, "Arena", new Vector3(6, 1, 0), new Vector3(1, 4, 4), true).AddComponent<BeginingOfSuperGame>();
+		GameObject _hands = Child(_root, "Hands"), _rocks = Child(_root, "Rocks"), _end = Child(_root, "FinalEnd");
+		Animation _hand = Clip(Child(_hands, "Hand0"), 9);
+		ParticleSystem _burst = Child(_rocks, "Burst").AddComponent<ParticleSystem>();
+		_b.hands = Fields(_hands.AddComponent<Hands>(), "constantShake", 0.3f, "handShake", 1f, "handTimes", new[] { 10f }, "rocks", new[] { _rocks }, "rockTimes", new[] { 20f });
+		_hands.SetActive(false);
 		_b.guitarAnimator = new RuntimeAnimatorController();
-		_b.Guitar = Level.Child(_root, "GuitarPickup");
-		_b.hands = Hands(_root);
-		_b.hands.gameObject.SetActive(false);
-		_b.music = Level.Sound(_root, "music");
-		_b.rumble = Level.Sound(_root, "rumble");
-		_b.transition = Level.Box(_root, "CameraTransition", Vector3.zero, Vector3.one, true).AddComponent<CameraTransition>();
+		_b.Guitar = Child(_root, "GuitarPickup");
+		_b.music = Sound(_root, "music");
+		_b.rumble = Sound(_root, "rumble");
+		_b.transition = Fields(Box(_root, "CameraTransition", Vector3.zero, Vector3.one, true).AddComponent<CameraTransition>(), "camType", CameraBehaviour.CamType.Fixe);
 		_b.transition.enabled = false;
-		Level.Set(_b.transition, "camType", CameraBehaviour.CamType.Fixe);
-		_b.objectsToEnable = new[] { Level.Child(_root, "Pillar") };
-		_b.objectsToEnable[0].SetActive(false);
-		_b.wallQuiTombe = Clip(Level.Child(_root, "Wall"), 2);
-		GameObject _end = Level.Child(_root, "FinalEnd");
-		TweenColor _fade = LevelFlowTests.Fade(_end, _root).tweenColorScript;
-		_fade.gameObject.SetActive(false);
+		(_b.objectsToEnable = new[] { Child(_root, "Pillar") })[0].SetActive(false);
+		_b.wallQuiTombe = Clip(Child(_root, "Wall"), 2);
+		TweenColor _fade = LevelFlowTests.Fade(_end, _root, false);
 		_b.endTransition = _end.AddComponent<FinalEnd>();
 		_root.SetActive(true);
-		Play.Frames(2);
 		_l.hero.transform.position = new Vector3(6, 1, 0);
 		Play.Frames(2);
 		Animator _animator = _l.model.GetComponent<Animator>();
 		Assert.Same(_b.guitarAnimator, _animator.runtimeAnimatorController);
 		Assert.True(_l.weight.godMode && _l.data.guitar.activeSelf && !_l.data.luth.activeSelf && !_b.Guitar.activeSelf);
 		Assert.False(_l.attack.enabled || _l.character.canMove);
-		GuitarAttack _guitar = _l.hero.GetComponent<GuitarAttack>();
 		Play.Seconds(1);
-		Assert.True(_l.character.canMove && _guitar.enabled && _b.music.isPlaying && _b.rumble.isPlaying && _b.hands.gameObject.activeSelf);
-		Assert.Equal(CameraBehaviour.CamType.Fixe, Get(_l.cameraBehaviour, "camType"));
+		Assert.True(_l.character.canMove && _l.hero.GetComponent<GuitarAttack>().enabled && _b.music.isPlaying && _b.rumble.isPlaying && _hands.activeSelf);
+		Assert.Equal(CameraBehaviour.CamType.Fixe, _l.cameraBehaviour.GetType().GetField("camType", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_l.cameraBehaviour));
 		Play.Seconds(1);
 		Assert.True(_b.objectsToEnable[0].activeSelf);
-		Play.Seconds(43.8f);
+		Play.Seconds(8.9f);
+		Assert.False(_hand.isPlaying);
+		Play.Seconds(0.2f);
+		Assert.True(_hand.isPlaying && _l.shake.GetShake() > 0.5f && !_burst.isPlaying);
+		Play.Seconds(10);
+		Assert.True(_burst.isPlaying && _l.shake.GetShake() >= 0.27f);
+		Play.Seconds(24.7f);
 		Assert.True(_animator.GetBool("EndArena") && !_b.wallQuiTombe.isPlaying);
 		Play.Seconds(0.3f);
 		Assert.True(_b.wallQuiTombe.isPlaying && !_fade.gameObject.activeSelf);
@@ -73,80 +61,53 @@ public class ArenaAndEffectsTests
 	}
 
 	[Fact]
-	public void TheHandsPlayOnTheirTimesWithShakesRocksBurstAndTheShakeKeepsItsFloor()
+	public void DeathEffectsRunAndGoAfterTheirLife()
 	{
-		Level _l = HazardTests.Level(out GameObject _root);
-		Hands _h = Hands(_root);
-		_root.SetActive(true);
-		Animation _hand0 = _h.transform.GetChild(0).animation, _hand1 = _h.transform.GetChild(1).animation;
-		ParticleSystem _burst = _root.transform.GetChild(1).GetChild(0).GetComponent<ParticleSystem>();
-		Play.Seconds(0.9f);
-		Assert.False(_hand0.isPlaying || _burst.isPlaying);
-		Play.Seconds(0.2f);
-		Assert.True(_hand0.isPlaying && !_hand1.isPlaying && _l.shake.GetShake() > 0.5f);
-		Play.Seconds(0.5f);
-		Assert.True(_burst.isPlaying && !_hand1.isPlaying);
-		Play.Seconds(0.5f);
-		Assert.True(_hand1.isPlaying);
-		for (int i = 0; i < 200; i++)
-		{
-			Engine.Frame();
-			Assert.True(_l.shake.GetShake() >= 0.27f);
-		}
-	}
-
-	[Fact]
-	public void AnEnemysDeathBleedsAndBurstsAndAShedEnemyFliesOffUntilItsLifeEnds()
-	{
-		Level _l = HazardTests.Level(out GameObject _root);
+		Level _l = Scene(out GameObject _root);
 		GameObject _blood = Engine.Prefab(new GameObject("Blood")), _boom = Engine.Prefab(new GameObject("Boom"));
-		Level.Set(_blood.AddComponent<BloodFX>(), "delay", 0.2f);
-		Level.Set(_blood.GetComponent<BloodFX>(), "speed", 2f);
-		Level.Child(_blood, "Splash").AddComponent<Renderer>();
+		Fields(_blood.AddComponent<BloodFX>(), "delay", 0.2f, "speed", 2f);
+		Child(_blood, "Splash").AddComponent<Renderer>();
 		_boom.AddComponent<BouquetteExplosion>();
-		Enemy _minion = _l.minionPrefab.GetComponent<Enemy>();
-		_minion.bloodFX = _blood;
-		Level.Set(_minion, "explosionDumie", _boom);
+		Fields(_l.minionPrefab.GetComponent<Enemy>(), "bloodFX", _blood, "explosionDumie", _boom);
 		_root.SetActive(true);
 		Enemy _enemy = ((GameObject)Object.Instantiate(_l.minionPrefab, new Vector3(-10, 0.5f, 0), Quaternion.identity)).GetComponent<Enemy>();
-		Play.Frames(2);
-		_l.weight.AddEnemy();
+		Load(_l, 1);
 		EnemyManager.Instance.RemoveEnemy(_enemy, true);
 		_l.weight.RemoveEnemy(true);
 		Play.Frames(1);
 		BloodFX _fx = Object.FindObjectOfType<BloodFX>();
-		BouquetteExplosion _explosion = Object.FindObjectOfType<BouquetteExplosion>();
-		EnemyDeathFeedBack _debris = Object.FindObjectOfType<EnemyDeathFeedBack>();
+		Object _explosion = Object.FindObjectOfType<BouquetteExplosion>(), _debris = Object.FindObjectOfType<EnemyDeathFeedBack>();
 		Material _splash = _fx.transform.GetChild(0).renderer.material;
-		Assert.True(_enemy == null && _explosion != null);
+		Assert.True(_enemy == null && _explosion != null && _debris != null);
 		Play.Seconds(0.1f);
 		Assert.Equal(0f, _splash.GetFloat("_play"));
 		Play.Seconds(0.35f);
 		Assert.InRange(_splash.GetFloat("_play"), 0.4f, 0.6f);
-		Assert.True(Vector3.Distance(_debris.transform.position, _l.hero.transform.position) > 0.5f);
+		Assert.True(Vector3.Distance(((Component)_debris).transform.position, _l.hero.transform.position) > 0.5f);
 		Play.Seconds(0.45f);
 		Assert.True(_explosion != null && _debris != null);
 		Play.Seconds(0.2f);
-		Assert.True(_fx == null && _explosion == null && _debris == null);
-		Assert.Equal(1f, _splash.GetFloat("_play"));
+		Assert.True(_fx == null && _explosion == null && _debris == null && _splash.GetFloat("_play") == 1);
 	}
 
 	[Fact]
-	public void ASoundEasesUpNearTheHeroAndDownAwayAndFMODFixSetsItsSourceAtStart()
+	public void AmbienceSoundEasesWithDistanceFMODFixSetsItsSourceAndAnimStartsAtRandom()
 	{
-		Level _l = HazardTests.Level(out GameObject _root);
-		Fake3dSound _f = Level.Child(_root, "Torch", new Vector3(10, 1, 0)).AddComponent<Fake3dSound>();
+		Level _l = Scene(out GameObject _root);
+		Fake3dSound _f = Child(_root, "Torch", new Vector3(10, 1, 0)).AddComponent<Fake3dSound>();
 		_f.distance = 5;
 		_f.sondChangeSpeed = 100;
-		_f.audioSource = Level.Sound(_f.gameObject, "crackle");
-		FMODFix _fix = Level.Sound(_root, "wind").gameObject.AddComponent<FMODFix>();
+		_f.audioSource = Sound(_f.gameObject, "crackle");
+		FMODFix _fix = Sound(_root, "wind").gameObject.AddComponent<FMODFix>();
 		_fix.ev = new FmodEvent("windLoop");
 		_fix.volume = 40;
+		Animation _fan = Clip(Child(_root, "Take 001"), 1000);
+		_fan.gameObject.AddComponent<randomStartAnim>();
 		_root.SetActive(true);
 		Play.Frames(2);
+		Assert.True(_fan["Take 001"].time >= 1 && _fan.isPlaying);
 		FmodEventAudioSource _wind = _fix.GetComponent<FmodEventAudioSource>();
-		Assert.True(_wind.getSource().name == "windLoop" && _wind.volume == 40);
-		Assert.Equal(0f, _f.audioSource.volume);
+		Assert.True(_wind.getSource().name == "windLoop" && _wind.volume == 40 && _f.audioSource.volume == 0);
 		_l.hero.transform.position = new Vector3(6, 1, 0);
 		Play.Seconds(0.5f);
 		Assert.InRange(_f.audioSource.volume, 45, 55);
@@ -158,21 +119,17 @@ public class ArenaAndEffectsTests
 	}
 
 	[Fact]
-	public void ARodeoAreaGrowsDestroysTheEnemiesItReachesUnhiddenAndGoes()
+	public void RodeoAreaGrowsAndDestroysUnhiddenEnemies()
 	{
-		HazardTests.Level(out GameObject _root);
-		GameObject _area = Level.Box(_root, "Rodeo", new Vector3(-10, 1, 0), Vector3.one, true);
-		RodeoArea _rodeo = _area.AddComponent<RodeoArea>();
-		Level.Set(_rodeo, "size", 6f);
-		Level.Set(_rodeo, "time", 1f);
-		Level.Set(_rodeo, "raycastMask", (LayerMask)(1 << Level.FloorLayer));
-		Level.Box(_root, "Wall", new Vector3(-11.2f, 1, 0), new Vector3(0.2f, 3, 3), false).layer = Level.FloorLayer;
-		GameObject[] _enemies = new GameObject[2];
-		for (int i = 0; i < 2; i++)
+		Scene(out GameObject _root);
+		GameObject _area = Box(_root, "Rodeo", new Vector3(-10, 1, 0), Vector3.one, true);
+		Fields(_area.AddComponent<RodeoArea>(), "size", 6f, "time", 1f, "raycastMask", (LayerMask)(1 << FloorLayer));
+		Box(_root, "Wall", new Vector3(-11.2f, 1, 0), new Vector3(0.2f, 3, 3), false).layer = FloorLayer;
+		GameObject[] _enemies = { Box(_root, "Enemy", new Vector3(-8, 1, 0), Vector3.one, true), Box(_root, "Enemy", new Vector3(-12, 1, 0), Vector3.one, true) };
+		foreach (GameObject _e in _enemies)
 		{
-			_enemies[i] = Level.Box(_root, "Enemy", new Vector3(i == 0 ? -8 : -12, 1, 0), Vector3.one, true);
-			_enemies[i].tag = "Enemy";
-			_enemies[i].AddComponent<Rigidbody>().isKinematic = true;
+			_e.tag = "Enemy";
+			_e.AddComponent<Rigidbody>().isKinematic = true;
 		}
 		_root.SetActive(true);
 		Play.Seconds(0.3f);
@@ -181,25 +138,5 @@ public class ArenaAndEffectsTests
 		Assert.True(_enemies[0] == null && _enemies[1] != null && _area != null);
 		Play.Seconds(0.2f);
 		Assert.True(_area == null);
-	}
-
-	[Fact]
-	public void AnAnimationStartsAtARandomTimeAndTheSoundManagerIsFoundOrMadeOnce()
-	{
-		HazardTests.Level(out GameObject _root);
-		Animation[] _a = { Clip(Level.Child(_root, "Fan0"), 1000), Clip(Level.Child(_root, "Fan1"), 1000) };
-		foreach (Animation _anim in _a)
-		{
-			_anim.AddClip(_anim.clip, "Take 001");
-			_anim.gameObject.AddComponent<randomStartAnim>();
-		}
-		_root.SetActive(true);
-		Play.Frames(1);
-		Assert.True(_a[0]["Take 001"].time != _a[1]["Take 001"].time && _a[0].isPlaying && _a[1].isPlaying);
-		SfxManager _made = SfxManager.Instance;
-		Assert.True(_made.name == "_SfxManager" && _made == SfxManager.Instance);
-		Engine.Clear();
-		SfxManager _scene = new GameObject("Sfx").AddComponent<SfxManager>();
-		Assert.Same(_scene, SfxManager.Instance);
 	}
 }

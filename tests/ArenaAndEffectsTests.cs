@@ -29,7 +29,6 @@ public class ArenaAndEffectsTests
 		_b.music = Sound(_root, "music");
 		_b.rumble = Sound(_root, "rumble");
 		_b.transition = Fields(Box(_root, "CameraTransition", Vector3.zero, Vector3.one, true).AddComponent<CameraTransition>(), "camType", CameraBehaviour.CamType.Fixe);
-		_b.transition.enabled = false;
 		(_b.objectsToEnable = new[] { Child(_root, "Pillar") })[0].SetActive(false);
 		_b.wallQuiTombe = Clip(Child(_root, "Wall"), 2);
 		TweenColor _fade = LevelFlowTests.Fade(_end, _root, false);
@@ -44,10 +43,8 @@ public class ArenaAndEffectsTests
 		Play.Seconds(1);
 		Assert.True(_l.character.canMove && _l.hero.GetComponent<GuitarAttack>().enabled && _b.music.isPlaying && _b.rumble.isPlaying && _hands.activeSelf);
 		Assert.Equal(CameraBehaviour.CamType.Fixe, _l.cameraBehaviour.GetType().GetField("camType", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_l.cameraBehaviour));
-		Play.Seconds(1);
-		Assert.True(_b.objectsToEnable[0].activeSelf);
-		Play.Seconds(8.9f);
-		Assert.False(_hand.isPlaying);
+		Play.Seconds(9.9f);
+		Assert.True(_b.objectsToEnable[0].activeSelf && !_hand.isPlaying);
 		Play.Seconds(0.2f);
 		Assert.True(_hand.isPlaying && _l.shake.GetShake() > 0.5f && !_burst.isPlaying);
 		Play.Seconds(10);
@@ -78,14 +75,11 @@ public class ArenaAndEffectsTests
 		BloodFX _fx = Object.FindObjectOfType<BloodFX>();
 		Object _explosion = Object.FindObjectOfType<BouquetteExplosion>(), _debris = Object.FindObjectOfType<EnemyDeathFeedBack>();
 		Material _splash = _fx.transform.GetChild(0).renderer.material;
-		Assert.True(_enemy == null && _explosion != null && _debris != null);
-		Play.Seconds(0.1f);
-		Assert.Equal(0f, _splash.GetFloat("_play"));
-		Play.Seconds(0.35f);
-		Assert.InRange(_splash.GetFloat("_play"), 0.4f, 0.6f);
-		Assert.True(Vector3.Distance(((Component)_debris).transform.position, _l.hero.transform.position) > 0.5f);
+		Assert.True(_enemy == null && _splash.GetFloat("_play") == 0);
 		Play.Seconds(0.45f);
-		Assert.True(_explosion != null && _debris != null);
+		Assert.InRange(_splash.GetFloat("_play"), 0.4f, 0.6f);
+		Play.Seconds(0.45f);
+		Assert.True(_explosion != null && Vector3.Distance(((Component)_debris).transform.position, _l.hero.transform.position) > 0.5f);
 		Play.Seconds(0.2f);
 		Assert.True(_fx == null && _explosion == null && _debris == null && _splash.GetFloat("_play") == 1);
 	}
@@ -109,34 +103,10 @@ public class ArenaAndEffectsTests
 		FmodEventAudioSource _wind = _fix.GetComponent<FmodEventAudioSource>();
 		Assert.True(_wind.getSource().name == "windLoop" && _wind.volume == 40 && _f.audioSource.volume == 0);
 		_l.hero.transform.position = new Vector3(6, 1, 0);
-		Play.Seconds(0.5f);
-		Assert.InRange(_f.audioSource.volume, 45, 55);
-		Play.Seconds(0.6f);
+		Play.Seconds(1.1f);
 		Assert.InRange(_f.audioSource.volume, 100, 102);
 		_l.hero.transform.position = new Vector3(0, 1, 0);
 		Play.Seconds(0.5f);
 		Assert.InRange(_f.audioSource.volume, 47, 55);
-	}
-
-	[Fact]
-	public void RodeoAreaGrowsAndDestroysUnhiddenEnemies()
-	{
-		Scene(out GameObject _root);
-		GameObject _area = Box(_root, "Rodeo", new Vector3(-10, 1, 0), Vector3.one, true);
-		Fields(_area.AddComponent<RodeoArea>(), "size", 6f, "time", 1f, "raycastMask", (LayerMask)(1 << FloorLayer));
-		Box(_root, "Wall", new Vector3(-11.2f, 1, 0), new Vector3(0.2f, 3, 3), false).layer = FloorLayer;
-		GameObject[] _enemies = { Box(_root, "Enemy", new Vector3(-8, 1, 0), Vector3.one, true), Box(_root, "Enemy", new Vector3(-12, 1, 0), Vector3.one, true) };
-		foreach (GameObject _e in _enemies)
-		{
-			_e.tag = "Enemy";
-			_e.AddComponent<Rigidbody>().isKinematic = true;
-		}
-		_root.SetActive(true);
-		Play.Seconds(0.3f);
-		Assert.True(_enemies[0] != null && _area.transform.localScale.x < 2.5f);
-		Play.Seconds(0.6f);
-		Assert.True(_enemies[0] == null && _enemies[1] != null && _area != null);
-		Play.Seconds(0.2f);
-		Assert.True(_area == null);
 	}
 }

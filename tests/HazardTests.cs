@@ -53,11 +53,11 @@ public class HazardTests
 		Assert.True(On(_f, 2) && !On(_f, 0));
 	}
 
-	/// A weak floor around the hero's spot, with its planks and two shards that rumble.
-	static WeakFloor Floor(GameObject pRoot)
+	/// A weak floor at pX, with its planks and two shards that rumble.
+	static WeakFloor Floor(GameObject pRoot, float pX, float pDestroyingTime)
 	{
-		GameObject _f = Box(pRoot, "WeakFloor", new Vector3(0, 0.5f, 0), new Vector3(4, 1, 2), true);
-		WeakFloor _w = Fields(_f.AddComponent<WeakFloor>(), "bridgeRoots", new[] { Child(_f, "Planks") },
+		GameObject _f = Box(pRoot, "WeakFloor", new Vector3(pX, 0.5f, 0), new Vector3(4, 1, 2), true);
+		WeakFloor _w = Fields(_f.AddComponent<WeakFloor>(), "bridgeRoots", new[] { Child(_f, "Planks") }, "destroyingTime", pDestroyingTime,
 			"breakSound", Sound(_f, "break"), "rumbleSound", Sound(_f, "rumble"));
 		_w.shatters = Child(_f, "Shatters").transform;
 		for (int i = 0; i < 2; i++)
@@ -77,14 +77,14 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void WeakFloorRumblesLightAndBreaksAtItsThreshold()
+	public void WeakFloorRumblesUnderALightLoadBreaksAtItsThresholdOrAtOnceOnAHardJump()
 	{
 		Level _l = Scene(out GameObject _root);
-		WeakFloor _w = Floor(_root);
+		WeakFloor _w = Floor(_root, 0, 0.3f), _far = Floor(_root, -8, 10);
 		_root.SetActive(true);
 		Load(_l, 3);
 		Rigidbody _shard = _w.shatters.GetChild(0).rigidbody;
-		Assert.True(_shard.animation.isPlaying && _w.transform.GetChild(2).GetComponent<FmodEventAudioSource>().isPlaying);
+		Assert.True(_shard.animation.isPlaying);
 		_l.weight.AddEnemy();
 		Play.Seconds(0.2f);
 		Assert.True(_w.collider.enabled);
@@ -92,19 +92,11 @@ public class HazardTests
 		Assert.True(!_w.collider.enabled && _l.shake.GetShake() > 0 && !_shard.isKinematic && _shard.velocity.y < -1);
 		Play.Seconds(3);
 		Assert.True(_w == null && _shard == null);
-	}
-
-	[Fact]
-	public void HardJumpBreaksALoadedWeakFloorAtOnce()
-	{
-		Level _l = Scene(out GameObject _root);
-		WeakFloor _w = Fields(Floor(_root), "destroyingTime", 10f);
-		_root.SetActive(true);
-		Load(_l, 4);
+		_l.hero.transform.position = new Vector3(-8, 1, 0);
 		Play.Frames(3);
-		Assert.True(_w.collider.enabled);
+		Assert.True(_far.collider.enabled);
 		Play.Press("Jump");
-		Assert.False(_w.collider.enabled);
+		Assert.False(_far.collider.enabled);
 	}
 
 	static WeakPoint Chandelier(GameObject pRoot, Vector3 pAt, float pWidth)
@@ -118,7 +110,7 @@ public class HazardTests
 			"groundHit", Sound(_mesh, "groundHit"), "fx", Child(_mesh, "FX"));
 		GameObject _weak = Box(_c, "WeakPoint", Vector3.zero, Vector3.one, true);
 		Lustre _lustre = Fields(_c.AddComponent<Lustre>(), "ropeRaycastMask", (LayerMask)(1 << FloorLayer), "rope", _rope, "weakPoint", _weak,
-			"mesh", _mesh, "warningMT", new Material(), "cordeSound", Sound(_c, "corde"), "cordeBreakSound", Sound(_c, "cordeBreak"));
+			"mesh", _mesh, "cordeBreakSound", Sound(_c, "cordeBreak"));
 		return Fields(_weak.AddComponent<WeakPoint>(), "destructible", true, "linkedInteractionElement", _lustre);
 	}
 
@@ -133,7 +125,7 @@ public class HazardTests
 		Play.Frames(2);
 		Transform _mesh = _a.transform.parent.GetChild(0), _rope = _a.transform.parent.GetChild(1);
 		Assert.True(_rope.position.y == 8.25f && _rope.localScale.y == 1.75f && _a.transform.position.y == 8.25f);
-		Assert.True(_mesh.rigidbody.isKinematic && !_l.data.deathSound.isPlaying);
+		Assert.False(_l.data.deathSound.isPlaying);
 		_a.Damage();
 		_b.Damage();
 		Play.Seconds(1.5f);

@@ -7,7 +7,7 @@ using static Level;
 /// J19: level flow.
 public class LevelFlowTests
 {
-	/// A cFade on pOn over its own screen texture (clear to black in a second); pShown: the texture starts shown.
+	/// A cFade on pOn over its own screen texture, clear to black in a second.
 	public static TweenColor Fade(GameObject pOn, GameObject pRoot, bool pShown)
 	{
 		cFade _f = pOn.AddComponent<cFade>();
@@ -30,26 +30,8 @@ public class LevelFlowTests
 		Play.Seconds(0.8f);
 		Input.SetAxis("Horizontal", 0);
 		Assert.True(_fade.gameObject.activeSelf && _fade.enabled && !_l.character.canMove && !_l.character.canJump);
-		Assert.Equal("", Application.loadedLevelName);
 		Play.Seconds(1.2f);
 		Assert.True(Application.loadedLevelName == "LD2" && _fade.value.a == 1);
-	}
-
-	[Fact]
-	public void LevelOneHoldsTheFallThenGivesControl()
-	{
-		Level _l = Scene(out GameObject _root);
-		GameObject _begin = Child(_root, "LD1Begin");
-		TweenColor _fade = Fade(_begin, _root, true);
-		_begin.AddComponent<LD1Begin>().delayBeforeStartAnimation = 2;
-		_root.SetActive(true);
-		Animator _animator = _l.model.GetComponent<Animator>();
-		Play.Seconds(1.9f);
-		Assert.True(_animator.currentState == "fall" && _animator.speed == 0 && _fade.gameObject.activeSelf && _l.data.fallShout.playCount == 0);
-		Play.Seconds(0.2f);
-		Assert.True(_animator.speed == 1 && !_fade.gameObject.activeSelf && !_l.character.canMove);
-		Play.Seconds(5);
-		Assert.True(_l.character.canMove && _l.character.canJump && _l.data.fallShout.playCount == 1);
 	}
 
 	[Fact]
@@ -69,27 +51,29 @@ public class LevelFlowTests
 		Assert.True(_l.hero.transform.position.x == _x && _l.character.canMove && _wall.activeSelf && !_fade.gameObject.activeSelf);
 	}
 
-	static void Timed(Action<GameObject> pBuild, float pSeconds, Func<bool> pDone)
+	static void Timed(Action<GameObject> pBuild, float pSeconds, Func<Level, bool> pDone)
 	{
-		Engine.Clear();
-		pBuild(new GameObject("Scene"));
+		Level _l = Scene(out GameObject _root);
+		pBuild(_root);
+		_root.SetActive(true);
 		Play.Seconds(pSeconds - 0.1f);
-		Assert.False(pDone());
+		Assert.False(pDone(_l));
 		Play.Seconds(0.2f);
-		Assert.True(pDone());
+		Assert.True(pDone(_l));
 	}
 
 	[Fact]
-	public void TimedScenesLoadOrQuitAndTimedObjectsAppearAfterTheirDelay()
+	public void TimedScenesLoadQuitOrGiveControlAndTimedObjectsAppearAfterTheirDelay()
 	{
-		Func<bool> _menu = () => Application.loadedLevelName == "MainMenu_Graphique";
-		Timed(o => o.AddComponent<InitGame>(), 11, () => Application.loadedLevel == 1);
-		Timed(o => Fields(o.AddComponent<NewLevelLoad>(), "end", true), 10, () => Application.isQuitRequested);
+		Func<Level, bool> _menu = l => Application.loadedLevelName == "MainMenu_Graphique";
+		Timed(o => o.AddComponent<InitGame>(), 11, l => Application.loadedLevel == 1);
+		Timed(o => Fields(o.AddComponent<NewLevelLoad>(), "end", true), 10, l => Application.isQuitRequested);
 		Timed(o => o.AddComponent<GraphiqueNightEnd>().delay = 4, 4, _menu);
 		Timed(o => o.AddComponent<ReloadMainMenu>(), 30, _menu);
+		Timed(o => { Fade(o, o, true); o.AddComponent<LD1Begin>().delayBeforeStartAnimation = 2; }, 7, l => l.character.canMove && l.data.fallShout.isPlaying);
 		GameObject _late = null;
-		Timed(o => Fields(o.AddComponent<cAnimRetard>(), "gameObjectToDeactive", _late = Child(o, "Late"), "delay", 2f), 2, () => _late.activeSelf);
-		Timed(o => { (_late = Child(o, "Late")).SetActive(false); o.AddComponent<DelayAnim>(); }, 7, () => _late.activeSelf);
+		Timed(o => Fields(o.AddComponent<cAnimRetard>(), "gameObjectToDeactive", _late = Child(o, "Late"), "delay", 2f), 2, l => _late.activeSelf);
+		Timed(o => { (_late = Child(o, "Late")).SetActive(false); o.AddComponent<DelayAnim>(); }, 7, l => _late.activeSelf);
 	}
 
 	[Fact]

@@ -624,7 +624,7 @@ public class Enemy : MonoBehaviour
     protected void LaunchITweenJumpPath(float pDistance)
     {
         // A linear ease keeps the speed along the arc steady.
-        iTween.MoveTo(gameObject, iTween.Hash("path", iTweenPath.GetPath(__iTweenJumpPath.pathName), "time", pDistance / (__speed + jumpBoost), "easetype", "linear"));
+        iTween.MoveTo(gameObject, iTween.Hash("path", __iTweenJumpPath.nodes.ToArray(), "time", pDistance / (__speed + jumpBoost), "easetype", "linear"));
     }
 
     private void ApplyGravity(float pGravityMax = 9.8f)

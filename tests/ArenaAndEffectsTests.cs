@@ -109,4 +109,25 @@ public class ArenaAndEffectsTests
 		Play.Seconds(0.5f);
 		Assert.InRange(_f.audioSource.volume, 47, 55);
 	}
+
+	[Fact]
+	public void ARodeoAreaGrowsDestroysTheEnemiesItReachesUnhiddenAndGoes()
+	{
+		Level _l = Scene(out GameObject _root);
+		GameObject _area = Box(_root, "Rodeo", new Vector3(-10, 1, 0), Vector3.one, true);
+		Fields(_area.AddComponent<RodeoArea>(), "size", 16f, "time", 0.5f, "raycastMask", (LayerMask)(1 << FloorLayer));
+		Box(_root, "Wall", new Vector3(-8, 1, 0), new Vector3(0.5f, 4, 4), false).layer = FloorLayer;
+		_root.SetActive(true);
+		GameObject[] _enemies = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			_enemies[i] = (GameObject)Object.Instantiate(_l.minionPrefab, new Vector3(i == 0 ? -12.5f : -6.5f, 0.5f, 0), Quaternion.identity);
+			_enemies[i].GetComponent<cPreSpawn>().enabled = false;
+			_enemies[i].collider.enabled = true;
+		}
+		Play.Seconds(0.1f);
+		Assert.True(_enemies[0] != null && _area.transform.localScale.x < 7);
+		Play.Seconds(0.5f);
+		Assert.True(_enemies[0] == null && _enemies[1] != null && _area == null);
+	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the iTween tweening library (iTween, iTweenPath): MoveTo walks an object along a
-// path's points at constant speed over the given time, ending exactly on the last point; paths are
-// found by name among enabled iTweenPaths.
+// path's points at constant speed over the given time, ending exactly on the last point; an
+// iTweenPath holds a path's nodes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -113,17 +113,5 @@ public class iTween : MonoBehaviour
 
 public class iTweenPath : MonoBehaviour
 {
-	public string pathName = "";
 	public List<Vector3> nodes = new List<Vector3>();
-
-	// A copy of the nodes of the first enabled path of that name (case ignored) among active
-	// objects; null, with an error logged, when there is none.
-	public static Vector3[] GetPath(string requestedName)
-	{
-		foreach (iTweenPath _path in FindObjectsOfType<iTweenPath>())
-			if (_path.enabled && string.Equals(_path.pathName, requestedName, StringComparison.OrdinalIgnoreCase))
-				return _path.nodes.ToArray();
-		Debug.LogError("iTweenPath: no enabled path named " + requestedName + ".");
-		return null;
-	}
 }

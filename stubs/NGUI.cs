@@ -195,58 +195,35 @@ public abstract class UITweener : MonoBehaviour
 	public void Play() { enabled = true; }
 }
 
-// Changes the alpha of the widget on its object (its own value when there is none).
+// Changes its value, and the alpha of the widget on its object when there is one.
 public class TweenAlpha : UITweener
 {
 	public float from = 0f;
 	public float to = 1f;
-	float __value = 1f;
+	public float value = 1f;
 
-	public float value
+	protected override void OnUpdate(float pFactor)
 	{
-		get
-		{
-			UIWidget _widget = GetComponent<UIWidget>();
-			return _widget != null ? _widget.alpha : __value;
-		}
-		set
-		{
-			__value = value;
-			UIWidget _widget = GetComponent<UIWidget>();
-			if (_widget != null)
-				_widget.alpha = value;
-		}
+		value = Mathf.Lerp(from, to, pFactor);
+		UIWidget _widget = GetComponent<UIWidget>();
+		if (_widget != null)
+			_widget.alpha = value;
 	}
-
-	protected override void OnUpdate(float pFactor) { value = Mathf.Lerp(from, to, pFactor); }
 }
 
-// Changes the colour of the widget on its object (its own value when there is none).
+// Changes its value, and the colour of the widget on its object when there is one.
 public class TweenColor : UITweener
 {
 	public Color from = Color.white;
 	public Color to = Color.white;
-	Color __value = Color.white;
-
-	public Color value
-	{
-		get
-		{
-			UIWidget _widget = GetComponent<UIWidget>();
-			return _widget != null ? _widget.color : __value;
-		}
-		set
-		{
-			__value = value;
-			UIWidget _widget = GetComponent<UIWidget>();
-			if (_widget != null)
-				_widget.color = value;
-		}
-	}
+	public Color value = Color.white;
 
 	protected override void OnUpdate(float pFactor)
 	{
 		value = new Color(Mathf.Lerp(from.r, to.r, pFactor), Mathf.Lerp(from.g, to.g, pFactor),
 			Mathf.Lerp(from.b, to.b, pFactor), Mathf.Lerp(from.a, to.a, pFactor));
+		UIWidget _widget = GetComponent<UIWidget>();
+		if (_widget != null)
+			_widget.color = value;
 	}
 }

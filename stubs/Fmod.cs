@@ -21,8 +21,7 @@ public class FmodEventAudioSource : MonoBehaviour
 	public bool playOnAwake = true;
 	public float volume = 100f;
 
-	List<string> __parameterNames = new List<string>();
-	List<float> __parameterValues = new List<float>();
+	readonly Dictionary<string, float> __parameters = new Dictionary<string, float>();
 	bool __playing;
 	int __playCount;
 
@@ -57,22 +56,12 @@ public class FmodEventAudioSource : MonoBehaviour
 
 	public FmodEvent getSource() { return sourceEvent; }
 
-	public void SetParameterValue(string pName, float pValue)
-	{
-		int _i = __parameterNames.IndexOf(pName);
-		if (_i < 0)
-		{
-			__parameterNames.Add(pName);
-			__parameterValues.Add(pValue);
-		}
-		else
-			__parameterValues[_i] = pValue;
-	}
+	public void SetParameterValue(string pName, float pValue) { __parameters[pName] = pValue; }
 
 	// The last value set for the parameter; 0 when it was never set.
 	public float GetParameterValue(string pName)
 	{
-		int _i = __parameterNames.IndexOf(pName);
-		return _i < 0 ? 0f : __parameterValues[_i];
+		float _value;
+		return __parameters.TryGetValue(pName, out _value) ? _value : 0f;
 	}
 }

@@ -18,8 +18,7 @@ public class PlayMakerFSM : MonoBehaviour
 	public List<FsmState> states = new List<FsmState>();
 	// No state is active until an event names one.
 	public string activeStateName;
-	public List<string> vector3Names = new List<string>();
-	public List<Vector3> vector3Values = new List<Vector3>();
+	public Dictionary<string, Vector3> vector3Variables = new Dictionary<string, Vector3>();
 
 	public Fsm Fsm { get { return new Fsm(this); } }
 	public FsmVariables FsmVariables { get { return new FsmVariables(this); } }
@@ -84,19 +83,9 @@ public class FsmVector3
 	{
 		get
 		{
-			int _i = __owner.vector3Names.IndexOf(__name);
-			return _i < 0 ? Vector3.zero : __owner.vector3Values[_i];
+			Vector3 _value;
+			return __owner.vector3Variables.TryGetValue(__name, out _value) ? _value : Vector3.zero;
 		}
-		set
-		{
-			int _i = __owner.vector3Names.IndexOf(__name);
-			if (_i < 0)
-			{
-				__owner.vector3Names.Add(__name);
-				__owner.vector3Values.Add(value);
-			}
-			else
-				__owner.vector3Values[_i] = value;
-		}
+		set { __owner.vector3Variables[__name] = value; }
 	}
 }

@@ -19,26 +19,13 @@ public class CameraTests
 		Assert.True(Quaternion.Angle(_l.cameraObject.transform.rotation, Quaternion.Euler(10, 0, 0)) < 0.01f);
 	}
 
-	static float Peak(Level pLevel, int pHeldFrames)
-	{
-		float _peak = float.MinValue;
-		Input.SetButton("Jump", true);
-		for (int i = 0; i < 120; i++)
-		{
-			Input.SetButton("Jump", i < pHeldFrames);
-			Engine.Frame();
-			_peak = Mathf.Max(_peak, pLevel.cameraObject.transform.position.y);
-		}
-		return _peak;
-	}
-
 	[Fact]
 	public void ItHoldsTheGroundHeightInSmallJumpsAndDriftsDownInFalls()
 	{
 		Level _l = WeightTests.Calm();
 		Play.Seconds(2);
-		Assert.Equal(4f, Peak(_l, 1), 2);
-		Assert.True(Peak(_l, 30) > 5);
+		Assert.Equal(4f, Play.Peak(() => _l.cameraObject.transform.position.y, 1, 120), 2);
+		Assert.True(Play.Peak(() => _l.cameraObject.transform.position.y, 30, 120) > 5);
 		_l.hero.transform.position = new Vector3(-20, 1, 0);
 		Level.Set(_l.cameraBehaviour, "maxYoffSet", 0f);
 		Play.Seconds(1.5f);

@@ -31,23 +31,9 @@ public class HeroMovementTests
 		Level _l = Play.Level();
 		Play.Frames(5);
 		float _groundY = _l.hero.transform.position.y;
-		float _tap = Peak(_l, 1), _held = Peak(_l, 30);
+		float _tap = Play.Peak(() => _l.hero.transform.position.y, 1, 150), _held = Play.Peak(() => _l.hero.transform.position.y, 30, 150);
 		Assert.True(_tap > _groundY + 0.5f);
 		Assert.True(_held > _tap + 1);
-	}
-
-	static float Peak(Level pLevel, int pHeldFrames)
-	{
-		float _peak = float.MinValue;
-		Input.SetButton("Jump", true);
-		for (int i = 0; i < 150; i++)
-		{
-			if (i == pHeldFrames)
-				Input.SetButton("Jump", false);
-			Engine.Frame();
-			_peak = Mathf.Max(_peak, pLevel.hero.transform.position.y);
-		}
-		return _peak;
 	}
 
 	[Fact]

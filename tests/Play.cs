@@ -22,6 +22,19 @@ public static class Play
 
 	public static void Seconds(float pSeconds) { Frames(Mathf.FloorToInt(pSeconds / Engine.frameTime + 0.5f)); }
 
+	/// Holds Jump for the first frames of a jump and gives the highest value read over it.
+	public static float Peak(System.Func<float> pRead, int pHeldFrames, int pFrames)
+	{
+		float _peak = float.MinValue;
+		for (int i = 0; i < pFrames; i++)
+		{
+			Input.SetButton("Jump", i < pHeldFrames);
+			Engine.Frame();
+			_peak = Mathf.Max(_peak, pRead());
+		}
+		return _peak;
+	}
+
 	/// Holds a key or button for one frame, then releases it for one.
 	public static void Press(KeyCode pKey)
 	{

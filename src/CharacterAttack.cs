@@ -131,8 +131,8 @@ public class CharacterAttack : MonoBehaviour {
 		t.localScale = guitarAttack.transform.localScale;
 		t.localPosition = Vector3.zero;
 		// The stick direction is turned into a pitch angle in degrees. asin is used for mostly
-		// left or vertical input, and acos when x is 0.5 or more.
-		t.rotation = Quaternion.Euler(new Vector3(((rightAxis.x < 0.5f ? Mathf.Asin(-rightAxis.y) : Mathf.Acos(rightAxis.x)) * 180 / Mathf.PI), 90, 0));
+		// left or vertical input, and acos, signed by y, when x is 0.5 or more.
+		t.rotation = Quaternion.Euler(new Vector3(((rightAxis.x < 0.5f ? Mathf.Asin(-rightAxis.y) : -Mathf.Sign(rightAxis.y) * Mathf.Acos(rightAxis.x)) * 180 / Mathf.PI), 90, 0));
 		playingGuitar = true;
 		yield return new WaitForSeconds(guitarDelay);
 		playingGuitar = false;
@@ -283,6 +283,7 @@ public class CharacterAttack : MonoBehaviour {
 			EndMelee();
 			animator.SetTrigger("attackFailed");
 			shake.AddShake(0.3f);
+			yield break;
 		}
 		attackTouch = true;
 		NormalEnemy e = enemy.GetComponent<NormalEnemy>();

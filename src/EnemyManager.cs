@@ -122,6 +122,9 @@ public class EnemyManager : MonoBehaviour
             // Entries whose object is already destroyed are dropped here.
             if (!__enemys[i].enemy)
             {
+                if (__enemys[i].enemyType == Enemy.EnemyType.ALPHA)
+                    numberOfAlphas--;
+
                 __enemys.RemoveAt(i);
             }
             else if (Vector3.Distance(__enemys[i].enemy.transform.position, __playerTransform.position) >= killingDistance)
@@ -155,11 +158,10 @@ public class EnemyManager : MonoBehaviour
         for (int i = 0; i < __enemys.Count; ++i)
             if (__enemys[i].enemy.GetInstanceID() == pEnemy.gameObject.GetInstanceID())
             {
-                __enemys.RemoveAt(i);
-
-                if (pEnemy.type == Enemy.EnemyType.ALPHA)
+                if (__enemys[i].enemyType == Enemy.EnemyType.ALPHA)
                     numberOfAlphas--;
 
+                __enemys.RemoveAt(i);
                 break;
             }
 

@@ -15,8 +15,9 @@ public class MenuController : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// Clears a pause state left from gameplay; timeScale is not reset here.
+		// Clears a pause state left from gameplay, its frozen time scale too.
 		InGameMenu.inPause = false;
+		Time.timeScale = 1;
 
 		Screen.showCursor = false;
 		camTransfrom.position = firstCameraPoint.GetTransform.position;

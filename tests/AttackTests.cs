@@ -58,11 +58,13 @@ public class AttackTests
 	{
 		Level _l = Play.Level();
 		Level.Set(Get<GameObject>(_l.attack, "missilePrefab").GetComponent<MissileMovement>(), "rebounds", 1);
-		Level.Box(null, "Wall", new Vector3(9, 3, 0), new Vector3(1, 6, 4), false);
+		Level.Box(null, "Wall", new Vector3(3.5f, 3, 0), new Vector3(1, 6, 4), false);
 		Play.Frames(5);
 		Throw();
 		MissileMovement _m = Object.FindObjectOfType<MissileMovement>();
-		Assert.True(_m.transform.forward.x < -0.9f);
+		// Met in its straight flight, the wall sends it back and spends a rebound.
+		Assert.True(_m.transform.forward.x < -0.9f && _m.transform.position.x < 3);
+		Assert.Equal(0, Get<int>(_m, "rebounds"));
 		Assert.True(_m.collider.enabled);
 		Play.Frames(30);
 		Assert.False(_m.collider.enabled);
@@ -137,8 +139,13 @@ public class AttackTests
 		Level _l = Play.Level();
 		Play.Frames(5);
 		GameObject _alpha = Spawn(_l, _l.alphaPrefab, 2.2f), _volume = Get<GameObject>(_l.attack, "attackObject");
+		System.IO.TextWriter _out = System.Console.Out;
+		System.IO.StringWriter _log = new System.IO.StringWriter();
+		System.Console.SetOut(_log);
 		Input.SetAxis("AttackRight", 1);
 		Play.Frames(3);
+		System.Console.SetOut(_out);
+		Assert.DoesNotContain("Error", _log.ToString());
 		Assert.False(_volume.activeSelf);
 		Assert.True(_l.character.canMove);
 		Assert.True(_l.model.GetComponent<Animator>().GetBool("attackFailed"));

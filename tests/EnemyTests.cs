@@ -81,6 +81,15 @@ public class EnemyTests
 		Assert.True(_alpha == null);
 		Assert.Equal(0f, _l.enemies.music.volume);
 		Assert.True(_minion != null);
+		// Minions from an alpha slot (after StopSpawningAlphas) count as alphas until they leave, whichever way.
+		GameObject _a = (GameObject)UnityEngine.Object.Instantiate(_l.minionPrefab), _b = (GameObject)UnityEngine.Object.Instantiate(_l.minionPrefab);
+		foreach (GameObject _e in new[] { _a, _b })
+			_l.enemies.AddEnemy(new EnemyManager.sEnemyHeaderData { enemy = _e, enemyType = Enemy.EnemyType.ALPHA });
+		Assert.Equal(0.5f, _l.enemies.music.volume);
+		_l.enemies.RemoveEnemy(_a.GetComponent<Enemy>(), true);
+		UnityEngine.Object.Destroy(_b);
+		Play.Frames(2);
+		Assert.Equal(0f, _l.enemies.music.volume);
 		Play.Press(KeyCode.PageDown);
 		Play.Seconds(_l.data.deathDelay);
 		Assert.True(_minion == null);

@@ -27,9 +27,9 @@ public class GuitarTests
 	{
 		Level _l = Runner();
 		Level.Box(null, "Wall", new Vector3(9, 2, 0), new Vector3(1, 4, 4), false);
-		Transform _strum = Strum(_l, 1, 0);
+		Transform _strum = Strum(_l, 0.6f, 0.8f);
 		Assert.Equal("GuitarStrum(Clone)", _strum.name);
-		Assert.True(Vector3.right == _strum.forward);
+		Assert.True(new Vector3(0.6f, 0.8f, 0) == _strum.forward);
 		GameObject _minion = AttackTests.Spawn(_l, _l.minionPrefab, 3), _target = new GameObject("Target");
 		_target.AddComponent<GuitarTargets>();
 		_minion.SendMessage("GuitarDestroy");

@@ -17,9 +17,11 @@ public class MenuTests : IDisposable
 
 	// The main menu scene: points MenuRoot (first), Options and Credits with their panels, the
 	// menu sounds, and the buttons on the root panel.
-	void MainMenu()
+	// pTimeScale is the one the engine carries over from the level that asked for the menu.
+	void MainMenu(float pTimeScale = 1)
 	{
 		Engine.Clear();
+		Time.timeScale = pTimeScale;
 		GameObject _root = new GameObject("MainMenu");
 		_root.SetActive(false);
 		cam = Level.Child(_root, "Camera");
@@ -242,8 +244,14 @@ public class MenuTests : IDisposable
 		Assert.True(optionPanel.activeSelf && !menuPanel.activeSelf);
 		Axis("Cancel");
 		Assert.True(menuPanel.activeSelf && !optionPanel.activeSelf);
+		Play.Press(KeyCode.Escape);
 		menu.BackToMainMenu();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		// The main menu, loaded from the pause, runs its time again.
+		MainMenu(Time.timeScale);
+		Play.Press(KeyCode.P);
+		Play.Seconds(1.1f);
+		AssertAt(options);
 	}
 
 	[Fact]

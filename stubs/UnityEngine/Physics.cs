@@ -305,6 +305,32 @@ namespace UnityEngine
 			return moved;
 		}
 
+		// A body whose transform was put inside a solid box (by Translate, say) is pushed out through
+		// the face of least overlap, which is a contact; touching is none. Character controllers are
+		// left out: the hero's missiles start inside him.
+		static Vector3 PushOut(ref Vector3 min, ref Vector3 max, Transform self, List<Collider> all, List<Stop> stops)
+		{
+			Vector3 pushed = Vector3.zero;
+			foreach (var c in all)
+			{
+				if (!Usable(c) || c.isTrigger || c is CharacterController || Within(c.transform, self)) continue;
+				Bounds b = c.bounds;
+				Vector3 bmin = b.min, bmax = b.max;
+				int axis = -1; float depth = float.PositiveInfinity, sign = 0; bool inside = true;
+				for (int k = 0; k < 3 && inside; k++)
+				{
+					float low = C(max, k) - C(bmin, k), high = C(bmax, k) - C(min, k);
+					inside = low > Eps && high > Eps;
+					if (low < depth) { depth = low; axis = k; sign = -1; }
+					if (high < depth) { depth = high; axis = k; sign = 1; }
+				}
+				if (!inside) continue;
+				min = Add(min, axis, sign * depth); max = Add(max, axis, sign * depth); pushed = Add(pushed, axis, sign * depth);
+				stops.Add(new Stop { other = c, axis = axis, sign = -sign, normal = Unit(axis, sign) });
+			}
+			return pushed;
+		}
+
 		// Overlap on the two axes other than k (touching does not count).
 		static bool Across(Vector3 min, Vector3 max, Vector3 bmin, Vector3 bmax, int k)
 		{
@@ -347,8 +373,9 @@ namespace UnityEngine
 				Vector3 min = own[0].bounds.min, max = own[0].bounds.max;
 				foreach (var c in own.Skip(1)) { min = Pick(min, c.bounds.min, Math.Min); max = Pick(max, c.bounds.max, Math.Max); }
 				var stops = new List<Stop>();
+				Vector3 pushed = PushOut(ref min, ref max, body.transform, all, stops);
 				Vector3 moved = Sweep(min, max, motion, body.transform, all, stops);
-				body.transform.position = body.transform.position + moved;
+				body.transform.position = body.transform.position + pushed + moved;
 				foreach (var s in stops)
 				{
 					if (Math.Sign(C(body.velocity, s.axis)) == Math.Sign(s.sign)) body.velocity = Add(body.velocity, s.axis, -C(body.velocity, s.axis));

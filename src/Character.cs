@@ -439,9 +439,9 @@ public class Character : MonoBehaviour {
 	{
 		if (isJumping)
 		{
-			// Hitting a wall sideways keeps the jump going. Any other contact, such as a ceiling
-			// or the ground, ends it.
-			if (hit.moveDirection == Vector3.right || hit.moveDirection == Vector3.left)
+			// Hitting a wall sideways (a level normal) keeps the jump going. Any other contact, such
+			// as a ceiling or the ground, ends it.
+			if (hit.normal == Vector3.right || hit.normal == Vector3.left)
 				return ;
 			SetDownwardPhase();
 		}

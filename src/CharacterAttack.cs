@@ -178,8 +178,9 @@ public class CharacterAttack : MonoBehaviour {
 				weight.AddEnemyToHand();
 				animator.SetBool(aim_anim_id, true);
 			}
-			// Turns the body 30 degrees per frame until it faces the stick's horizontal side.
-			if (Vector3.Dot(mTransform.forward, new Vector3(0, 0, Mathf.Sign(axis_x))) != 1)
+			// Turns the body 30 degrees per frame until it faces the stick's horizontal side; the
+			// turns leave a rounding error, so facing within a few degrees counts.
+			if (Vector3.Dot(mTransform.forward, new Vector3(0, 0, Mathf.Sign(axis_x))) < 0.99f)
 				mTransform.Rotate(Vector3.up, 30, Space.World);
 			// Detached while setting rotation so the pivot gets a world-space angle that ignores
 			// the body's turn, then reattached.

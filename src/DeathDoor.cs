@@ -84,7 +84,9 @@ public class DeathDoor : MonoBehaviour {
 	public void Feed()
 	{
 		souls ++;
-		StartCoroutine(TweenValue());
+		// One tween at a time, so the gauge keeps its 0.2 per second however fast souls come.
+		StopCoroutine("TweenValue");
+		StartCoroutine("TweenValue");
 		
 
 		// Uses == so the opening sequence runs once; any further soul plays the ordinary sound.

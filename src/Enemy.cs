@@ -75,12 +75,12 @@ public class Enemy : MonoBehaviour
         get { return __currentPlatform; }
         set
         {
-            // The platform's monster count changes only on a change to or from null, so each enemy
+            // The platform's monster count changes only when the platform changes, so each enemy
             // adds at most one to a platform's count and takes it back once.
-            if (__currentPlatform != null && value == null)
+            if (__currentPlatform != null && value != __currentPlatform)
                 AddMonsterToPlatform(__currentPlatform, -1);
 
-            if (__currentPlatform == null && value != null)
+            if (value != null && value != __currentPlatform)
                 AddMonsterToPlatform(value, 1);
 
             __currentPlatform = value;
@@ -690,8 +690,8 @@ public class Enemy : MonoBehaviour
 
     protected bool IsCloseTo(float pX1, float pX2)
     {
-        // The match is almost exact, so arrival depends on the movers landing on that x.
-        return Mathf.Approximately(pX1, pX2);
+        // Movers stop near their x but seldom exactly on it, so a tenth of a unit counts as there.
+        return Mathf.Abs(pX1 - pX2) < 0.1f;
     }
 
     protected float GetFloatDirection(float pX1, float pX2)
@@ -773,6 +773,7 @@ public class Enemy : MonoBehaviour
             yield return null;
 
         CurrentState = eState.__ATTACK__;
+        waitForAttack = false;
     }
 
     public virtual void OnTriggerEnter( Collider other )

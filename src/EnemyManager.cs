@@ -117,7 +117,8 @@ public class EnemyManager : MonoBehaviour
     {
         // Destruction d'un ennemi lorsqu'il sort du champ de vision
         // Donc provoque sa mort instantanée
-        for (int i = 0; i < __enemys.Count; ++i)
+        // Walked from the end, so removing an entry skips none.
+        for (int i = __enemys.Count - 1; i >= 0; --i)
         {
             // Entries whose object is already destroyed are dropped here.
             if (!__enemys[i].enemy)

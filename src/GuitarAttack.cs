@@ -242,7 +242,7 @@ public class GuitarAttack : MonoBehaviour
             }
         }
         if (!_success)
-            position = (Vector3)(Random.insideUnitCircle * 30);
+            position = mTransform.position + (Vector3)(Random.insideUnitCircle * 30);
         return _success;
     }
 

@@ -79,8 +79,7 @@ public class GuitarLightning : MonoBehaviour
             {
                 Vector3 _pos = Vector3.Lerp(playerTransform.position, enemyTransform.position, pointPercents[i])
                     + new Vector3(Random.Range(-randomMoveSpeed, randomMoveSpeed), Random.Range(-randomMoveSpeed, randomMoveSpeed), Random.Range(-randomMoveSpeed, randomMoveSpeed));
-                lineRenderer.SetPosition(i, Vector3.Lerp(playerTransform.position, enemyTransform.position, pointPercents[i])
-                    + new Vector3(Random.Range(-randomMoveSpeed, randomMoveSpeed), Random.Range(-randomMoveSpeed, randomMoveSpeed), Random.Range(-randomMoveSpeed, randomMoveSpeed)));
+                lineRenderer.SetPosition(i, _pos);
                 aEffects[i].transform.position = _pos;
             }
             lTransform.position = playerTransform.position;

@@ -56,6 +56,7 @@ public class IntroBegin : MonoBehaviour
 	public void ActivePlayerControl()
 	{
 		__characterScript.canMove = true;
+		__characterScript.canJump = true;
 	}
 
 	//	Local Functions

@@ -22,8 +22,8 @@ public class OneWayPlateform : MonoBehaviour
 	void Update()
 	{
 		// The collider becomes a trigger whenever the player's feet are below the platform's
-		// bottom.
-		if (player.bounds.min.y < realcollider.bounds.min.y)
+		// top, so it only turns solid once he is wholly above it.
+		if (player.bounds.min.y < realcollider.bounds.max.y)
 		{
 			realcollider.isTrigger = true;
 		}

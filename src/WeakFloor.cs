@@ -132,7 +132,7 @@ public class WeakFloor : MonoBehaviour
 				// The timer is never reset, so time spent on the floor across separate visits adds
 				// up toward destroyingTime.
 				_t += Time.deltaTime;
-				if(_t >= destroyingTime) 
+				if(_t >= destroyingTime && !exploded) 
 
 					Destroy();
 			}

@@ -211,6 +211,7 @@ public class WeightManager : MonoBehaviour {
 		data.renderer.SetActive (true);
 		
 		_animator.ResetTrigger(_animatorRespawn);
+		_animator.SetBool(_animatorDeath, false);
 
 		GamePad.SetVibration(PlayerIndex.One, 0f ,0f);
 		lightning.Play ();
@@ -326,8 +327,6 @@ public class WeightManager : MonoBehaviour {
 
 	public void Update()
 	{
-		oldDpad = dPad;
-
 		// The D-pad only fires on the frame it reaches 1 or -1 from the other side, not while
 		// held.
 		if(Input.GetKeyDown(KeyCode.PageUp) || dPad == 1 && oldDpad <= 0)
@@ -338,6 +337,7 @@ public class WeightManager : MonoBehaviour {
 		{
 			RemoveEnemy(true);
 		}
+		oldDpad = dPad;
 
 		if(Input.GetKeyDown(KeyCode.T))
 		{

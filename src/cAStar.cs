@@ -83,6 +83,7 @@ public class cAStar : MonoBehaviour
 
 		foreach (cPlatformLink link in platformLinks)
 		{
+			if (link.linkedObject == null) { continue; }
 			GameObject platform = link.linkedObject.gameObject;
 			if (AlreadyExistInTheList(__closedList, platform.GetInstanceID()) || platform == null) { continue; }
 

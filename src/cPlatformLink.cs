@@ -63,7 +63,7 @@ public class cPlatformLink : MonoBehaviour {
 				Gizmos.DrawLine(linkedObject.GetJumpEdgeBase(links[index].endXMaxJumpPosition), linkedObject.GetJumpEdgeBase(links[index].endXMaxJumpPosition) + linkedObject.transform.up);
 
 				Gizmos.color = debugColor;
-				Vector3 halfWidth = new Vector3(2f * renderer.bounds.extents.x, 0, 0);
+				Vector3 halfWidth = new Vector3(renderer.bounds.extents.x, 0, 0);
 				Vector3 height = new Vector3(0, links[index].height, 0);
 				Gizmos.DrawLine(transform.position - halfWidth + height, transform.position + halfWidth + height);
 			}

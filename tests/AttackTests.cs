@@ -31,6 +31,11 @@ public class AttackTests
 		Play.Frames(1);
 		Assert.True(Get<Transform>(_l.attack, "ArrowPivot").gameObject.activeSelf);
 		Assert.Equal(0.5f, _l.character.speedReductionFactor);
+		// Aimed the other way, the body turns until it faces that side, then stays.
+		Input.SetAxis("HorizontalAiming", -1);
+		Play.Frames(12);
+		Assert.True(_l.hero.transform.forward.z < -0.99f);
+		Input.SetAxis("HorizontalAiming", 1);
 		Input.SetAxis("Shoot", 1);
 		Play.Frames(1);
 		Input.SetAxis("Shoot", 0);

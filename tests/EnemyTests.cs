@@ -124,6 +124,22 @@ public class EnemyTests
 		Assert.Equal(1, _l.data.EnemiesNumber);
 	}
 
+	[Fact]
+	public void J9_AWaitingMinionLeapsWhenTheHeroComesNearThenPathsAfterHim()
+	{
+		Level _l = At(8);
+		_l.spawn.enabled = false;
+		HazardTests.Fields(_l.minionPrefab.GetComponent<Enemy>(), "waitForAttack", true, "distanceAttack", 4f);
+		NormalEnemy _m = Place<NormalEnemy>(_l.minionPrefab, -8);
+		Play.Seconds(1);
+		Assert.Equal(-8f, _m.transform.position.x);
+		_l.hero.transform.position = new Vector3(-5, 1, 0);
+		Play.Seconds(0.4f);
+		_l.hero.transform.position = new Vector3(8, 1, 0);
+		Play.Seconds(8);
+		Assert.Equal(1, _l.data.EnemiesNumber);
+	}
+
 	static GameObject Platform(string pName, float pX, float pTop, float pWidth)
 	{
 		GameObject _p = Level.Box(null, pName, new Vector3(pX, pTop - 0.5f, 0), Vector3.one, false);
@@ -144,7 +160,7 @@ public class EnemyTests
 		_up.linkedObject = _down;
 		_down.linkedObject = _up;
 		cAStar _fromGround = _l.ground.GetComponent<cAStar>();
-		Place<NormalEnemy>(_l.minionPrefab, -8);
+		NormalEnemy _m = Place<NormalEnemy>(_l.minionPrefab, -8);
 		Play.Frames(3);
 		_l.hero.transform.position = new Vector3(40, 5, 0);
 		Play.Frames(2);
@@ -153,6 +169,12 @@ public class EnemyTests
 		Play.Frames(2);
 		Assert.Same(_island, _l.character.currentPlatform);
 		Assert.Null(_fromGround.nextPlatform);
+		// Put straight onto another platform, the minion moves its count there.
+		Assert.Equal(1, _fromGround.monstersOnIt);
+		_m.transform.position = new Vector3(20, 2.5f, 0);
+		Play.Frames(1);
+		Assert.Equal(0, _fromGround.monstersOnIt);
+		Assert.Equal(1, _l.upperGround.GetComponent<cAStar>().monstersOnIt);
 	}
 
 	/// The alpha placed at pAlphaX runs to the hero (invincible unless he carries enemies) until it

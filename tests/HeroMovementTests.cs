@@ -34,6 +34,10 @@ public class HeroMovementTests
 		float _tap = Play.Peak(() => _l.hero.transform.position.y, 1, 150), _held = Play.Peak(() => _l.hero.transform.position.y, 30, 150);
 		Assert.True(_tap > _groundY + 0.5f);
 		Assert.True(_held > _tap + 1);
+		// Rising along a wall he runs into keeps the jump going.
+		Level.Box(null, "Wall", new Vector3(1.2f, 3, 0), new Vector3(1, 10, 4), false);
+		Input.SetAxis("Horizontal", 1);
+		Assert.Equal(_held, Play.Peak(() => _l.hero.transform.position.y, 30, 150), 2);
 	}
 
 	[Fact]

@@ -49,6 +49,17 @@ public class LevelFlowTests
 		float _x = _l.hero.transform.position.x;
 		Play.Seconds(0.5f);
 		Assert.True(_l.hero.transform.position.x == _x && _l.character.canMove && _wall.activeSelf && !_fade.gameObject.activeSelf);
+
+		// The intro locks him until its animation gives control back, the jump with it.
+		_l = Scene(out _root);
+		Fade(_root, _root, true);
+		IntroBegin _intro = _root.AddComponent<IntroBegin>();
+		_root.SetActive(true);
+		Play.Frames(2);
+		Assert.False(_l.character.canMove || _l.character.canJump);
+		_intro.ActivePlayerControl();
+		Play.Press("Jump");
+		Assert.True(_l.hero.transform.position.y > 1.2f);
 	}
 
 	static void Timed(Action<GameObject> pBuild, float pSeconds, Func<Level, bool> pDone)

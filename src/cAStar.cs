@@ -85,7 +85,7 @@ public class cAStar : MonoBehaviour
 		{
 			if (link.linkedObject == null) { continue; }
 			GameObject platform = link.linkedObject.gameObject;
-			if (AlreadyExistInTheList(__closedList, platform.GetInstanceID()) || platform == null) { continue; }
+			if (AlreadyExistInTheList(__closedList, platform.GetInstanceID())) { continue; }
 
 			sAStarData data = new sAStarData();
 
